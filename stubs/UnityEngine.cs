@@ -16,6 +16,9 @@ namespace UnityEngine {
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
+		public static float Distance (Vector3 a, Vector3 b) {
+			return (float)Math.Sqrt((a.x-b.x)*(a.x-b.x) + (a.y-b.y)*(a.y-b.y) + (a.z-b.z)*(a.z-b.z));
+		}
 	}
 
 	public struct Quaternion {
@@ -170,6 +173,12 @@ namespace UnityEngine {
 	public class Rigidbody : Component {
 		public bool isKinematic;
 		public bool useGravity = true;
+		internal float velocidad;
+		internal GameObject apoyo;
+	}
+
+	public class Collision {
+		public GameObject gameObject;
 	}
 
 	public class AudioClip : Object {}
@@ -237,6 +246,7 @@ namespace UnityEngine {
 		}
 
 		public static void Fotograma () {
+			foreach (Rigidbody r in Vivos<Rigidbody>()) Caer(r);
 			foreach (MonoBehaviour b in Vivos<MonoBehaviour>()) {
 				if (b.enabled && !b.iniciado && !b.destruido) {
 					b.iniciado = true;
@@ -256,6 +266,36 @@ namespace UnityEngine {
 				Avanzar(r.rutina);
 			}
 			toque = false;
+		}
+
+		// A body's box is position +- localScale/2. It falls and lands on the highest other box whose top
+		// it crosses and whose x range holds its centre; a new contact sends OnCollisionEnter to both.
+		static void Caer (Rigidbody r) {
+			if (r.isKinematic || !r.useGravity || r.destruido) return;
+			Transform t = r.transform;
+			r.velocidad -= 9.81f/60f;
+			float bajo = t.position.y - t.localScale.y/2, paso = r.velocidad/60f, techo = float.MinValue;
+			Rigidbody apoyo = null;
+			foreach (Rigidbody o in Vivos<Rigidbody>()) {
+				Transform p = o.transform;
+				float arriba = p.position.y + p.localScale.y/2;
+				if (o != r && arriba <= bajo+0.001f && arriba > bajo+paso && arriba > techo
+						&& Mathf.Abs(t.position.x - p.position.x) <= p.localScale.x/2) {
+					apoyo = o;
+					techo = arriba;
+				}
+			}
+			if (apoyo == null) {
+				t.position.y += paso;
+				return;
+			}
+			t.position.y = techo + t.localScale.y/2;
+			r.velocidad = 0;
+			if (r.apoyo != apoyo.gameObject) {
+				r.apoyo = apoyo.gameObject;
+				r.gameObject.Enviar("OnCollisionEnter", new object[] { new Collision { gameObject = apoyo.gameObject } });
+				apoyo.gameObject.Enviar("OnCollisionEnter", new object[] { new Collision { gameObject = r.gameObject } });
+			}
 		}
 
 		static List<T> Vivos<T> () {

@@ -16,7 +16,14 @@ public class Escenario {
 		Console.SetOut(salida);
 	}
 
-	protected void Arrancar () {
+	// With a level, starts as a later launch at that level, sound and ads on.
+	protected void Arrancar (int nivel = 0) {
+		if (nivel > 0) {
+			PlayerPrefs.SetInt("Nivel", nivel);
+			PlayerPrefs.SetInt("Puntos", 1);
+			PlayerPrefs.SetInt("Sonido", 1);
+			PlayerPrefs.SetInt("Publicidad", 1);
+		}
 		Ejemplo.Montar();
 		Escena.Fotograma();
 	}
