@@ -848,11 +848,11 @@ public class JuegoScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// tipoVideo 1 with estadoVideo 1 resumes the current tower; anything else restarts. The level
-	/// is lowered first because cambioNivel(0) raises it again.
+	/// tipoVideo 1 with a shown video (estadoVideo 1 skipped, 2 finished) resumes the current tower;
+	/// anything else restarts. The level is lowered first because cambioNivel(0) raises it again.
 	/// </summary>
 	private void postVideo(){
-		if (pub.tipoVideo == 1 && pub.estadoVideo == 1) {
+		if (pub.tipoVideo == 1 && (pub.estadoVideo == 1 || pub.estadoVideo == 2)) {
 			estabilizar();	
 			estado=1;
 			visibleMnu=0;

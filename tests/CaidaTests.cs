@@ -4,13 +4,6 @@ using UnityEngine;
 using Xunit;
 
 public class CaidaTests : Escenario {
-	Transform Ultima () { return juego.listaPiezas.Last(); }
-
-	// Lets the frames pass until the swinging block is past x.
-	void EsperarHasta (float x) {
-		while (Ultima().position.x < x) Escena.Fotograma();
-	}
-
 	[Fact]
 	public void LaPiezaCaeSobreLaTorreYLaSiguienteSaleDosSegundosDespues () {
 		Arrancar();

@@ -16,15 +16,22 @@ public class Escenario {
 		Console.SetOut(salida);
 	}
 
-	// With a level, starts as a later launch at that level, sound and ads on.
-	protected void Arrancar (int nivel = 0) {
+	// With a level, starts as a later launch at that level, with these ads and sound settings.
+	protected void Arrancar (int nivel = 0, int anuncios = 1, int sonido = 1) {
 		if (nivel > 0) {
 			PlayerPrefs.SetInt("Nivel", nivel);
 			PlayerPrefs.SetInt("Puntos", 1);
-			PlayerPrefs.SetInt("Sonido", 1);
-			PlayerPrefs.SetInt("Publicidad", 1);
+			PlayerPrefs.SetInt("Sonido", sonido);
+			PlayerPrefs.SetInt("Publicidad", anuncios);
 		}
 		Ejemplo.Montar();
 		Escena.Fotograma();
+	}
+
+	protected Transform Ultima () { return juego.listaPiezas[juego.listaPiezas.Count-1]; }
+
+	// Lets the frames pass until the swinging block is past x.
+	protected void EsperarHasta (float x) {
+		while (Ultima().position.x < x) Escena.Fotograma();
 	}
 }
