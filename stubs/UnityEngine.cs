@@ -223,8 +223,8 @@ namespace UnityEngine {
 
 	// The engine's part: the objects in play and the frame loop.
 	public static class Escena {
-		public static List<GameObject> objetos = new List<GameObject>();
-		public static float tiempo;
+		internal static List<GameObject> objetos = new List<GameObject>();
+		internal static float tiempo;
 		internal static bool toque;
 		internal static List<(MonoBehaviour quien, string metodo, float hora)> invocaciones = new List<(MonoBehaviour, string, float)>();
 		static List<(IEnumerator rutina, float hora)> rutinas = new List<(IEnumerator, float)>();
