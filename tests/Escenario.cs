@@ -16,12 +16,12 @@ public class Escenario {
 		Console.SetOut(salida);
 	}
 
-	// With a level, starts as a later launch at that level, with these ads and sound settings.
-	protected void Arrancar (int nivel = 0, int anuncios = 1, int sonido = 1) {
+	// With a level, starts as a later launch at that level, sound on, ads as given.
+	protected void Arrancar (int nivel = 0, int anuncios = 1) {
 		if (nivel > 0) {
 			PlayerPrefs.SetInt("Nivel", nivel);
 			PlayerPrefs.SetInt("Puntos", 1);
-			PlayerPrefs.SetInt("Sonido", sonido);
+			PlayerPrefs.SetInt("Sonido", 1);
 			PlayerPrefs.SetInt("Publicidad", anuncios);
 		}
 		Ejemplo.Montar();
