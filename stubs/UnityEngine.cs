@@ -56,9 +56,9 @@ namespace UnityEngine {
 		public override bool Equals (object o) { return ReferenceEquals(this, o); }
 		public override int GetHashCode () { return base.GetHashCode(); }
 
-		// Clones the object and its components, fields copied, and puts the clone in play.
-		public static T Instantiate<T> (T original, Vector3 posicion, Quaternion rotacion) where T : Object {
-			GameObject fuente = original as GameObject ?? ((Component)(Object)original).gameObject;
+		// Clones the component's object and its components, fields copied, and puts the clone in play.
+		public static T Instantiate<T> (T original, Vector3 posicion, Quaternion rotacion) where T : Component {
+			GameObject fuente = original.gameObject;
 			GameObject copia = new GameObject(fuente.name + "(Clone)");
 			copia.componentes.Clear();
 			foreach (Component c in fuente.componentes) {
@@ -69,8 +69,7 @@ namespace UnityEngine {
 			}
 			copia.transform = copia.GetComponent<Transform>();
 			copia.transform.position = posicion;
-			if (original is GameObject) return copia as T;
-			return copia.componentes[fuente.componentes.IndexOf((Component)(Object)original)] as T;
+			return (T)copia.componentes[fuente.componentes.IndexOf(original)];
 		}
 
 		public static void Destroy (Object o) {
