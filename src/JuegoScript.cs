@@ -179,7 +179,7 @@ public class JuegoScript : MonoBehaviour {
 			
 			// A touch that lands on a button must not also drop the block, so UI hits are filtered
 			// out.
-			if (Input.GetMouseButtonDown (0) || Input.touchCount > 0) {
+			if (Input.GetMouseButtonDown (0) || (Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began)) {
                 bool clickOnUI = IsPointerOverUIObject();
                 if (!clickOnUI)
                 {

@@ -63,7 +63,15 @@ public class Publicidad: MonoBehaviour
         // The "rewardedVideo" placement is used for rewarded shows and "video" for plain ones.
         var recad = Monetization.GetPlacementContent("rewardedVideo") as ShowAdPlacementContent;
 
-        recad.Show(optionsRec);
+        // Content that is not ready or cannot show counts as a failed show.
+        if (recad != null)
+        {
+            recad.Show(optionsRec);
+        }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
     }
     public void noRecompensa(int fuente)
     {
@@ -74,7 +82,15 @@ public class Publicidad: MonoBehaviour
         optionsRec.finishCallback = HandleShowResult;
         var recad = Monetization.GetPlacementContent("video") as ShowAdPlacementContent;
 
-        recad.Show(optionsRec);
+        // Content that is not ready or cannot show counts as a failed show.
+        if (recad != null)
+        {
+            recad.Show(optionsRec);
+        }
+        else
+        {
+            HandleShowResult(ShowResult.Failed);
+        }
     }
     //Aqui se manda recibe el resultado del visionado o el error.
     void HandleShowResult(ShowResult result)

@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads (UnityEngine.Monetization, UnityEngine.Advertisements), not a rebuild: no ad
-// is fetched. Placements are ready once initialised; a show prints what it would show.
+// is fetched. Placements are ready once initialised, with no content before; a show prints what it
+// would show.
 using System;
 
 namespace UnityEngine.Monetization {
@@ -24,7 +25,7 @@ namespace UnityEngine.Monetization {
 		internal static bool iniciado;
 		public static void Initialize (string gameId, bool testMode) { iniciado = true; }
 		public static PlacementContent GetPlacementContent (string placementId) {
-			return new ShowAdPlacementContent { placementId = placementId };
+			return iniciado ? new ShowAdPlacementContent { placementId = placementId } : null;
 		}
 	}
 }

@@ -194,9 +194,15 @@ namespace UnityEngine {
 		public static Material skybox;
 	}
 
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch { public TouchPhase phase; }
+
+	// Taps come as mouse-downs; no touch is ever down here.
 	public static class Input {
 		public static Vector3 mousePosition;
-		public static int touchCount = 0;
+		static Touch[] toques = new Touch[0];
+		public static int touchCount { get { return toques.Length; } }
+		public static Touch GetTouch (int indice) { return toques[indice]; }
 		public static bool GetMouseButtonDown (int boton) { return boton == 0 && Escena.toque; }
 	}
 

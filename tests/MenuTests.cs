@@ -59,6 +59,12 @@ public class MenuTests : Escenario {
 		Assert.False(juego.btnContinue.gameObject.activeSelf);
 		Assert.False(juego.btnNoAds.gameObject.activeSelf);
 		Assert.DoesNotContain("banner:", salida.ToString());
+		// A video asked for with no content loaded fails, and the run starts again.
+		juego.pub.recompensa(0);
+		Assert.Equal(3, juego.pub.estadoVideo);
+		Assert.Empty(juego.listaPiezas);
+		juego.pub.noRecompensa(0);
+		Assert.Equal(3, juego.pub.estadoVideo);
 	}
 
 	[Fact]
