@@ -194,7 +194,7 @@ namespace UnityEngine {
 		public static Material skybox;
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 	public struct Touch { public TouchPhase phase; }
 
 	// Taps come as mouse-downs; no touch is ever down here.
