@@ -117,7 +117,7 @@ public class JuegoScript : MonoBehaviour {
 		pBomba.SetActive (false);
 		
 		llenarColores();
-		incializarValores ();
+		inicializarValores ();
 		cambioNivel (0);
 		crearPieza();
 		
@@ -451,8 +451,8 @@ public class JuegoScript : MonoBehaviour {
 			// Skins above 9 use materials, with index 10 being the first; skins 0-9 pick from
 			// color1 and color2, alternating each block.
 			if (pielActual > 9){
-				Material pieza = materiales[pielActual-10];
-				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material=pieza;
+				Material material = materiales[pielActual-10];
+				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material=material;
 				colorCaja = Color.white;
 				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material.color=colorCaja;
 			}else{
@@ -691,7 +691,7 @@ public class JuegoScript : MonoBehaviour {
 		
 	}
 	
-	private void incializarValores(){
+	private void inicializarValores(){
 		// The stored level is one less than shown because cambioNivel(0) in Start increments it
 		// again before play.
 		nivelActual = PlayerPrefs.GetInt("Nivel")-1;
@@ -874,9 +874,9 @@ public class JuegoScript : MonoBehaviour {
 	private void cambiarPiel(int piel){
 		pielActual=piel;
 		if (pielActual > 9){
-			Material pieza = materiales[pielActual-10];
+			Material material = materiales[pielActual-10];
 			if (listaPiezas[listaPiezas.Count-1] != null){
-				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material=pieza;
+				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material=material;
 				colorCaja = Color.white;
 				listaPiezas[listaPiezas.Count-1].GetComponent<Renderer>().material.color=colorCaja;
 			}
@@ -898,11 +898,11 @@ public class JuegoScript : MonoBehaviour {
 		monedas = mon;
 	}
 	
-	private void cambiarCielo(int piel){
-		cieloActual=piel;
+	private void cambiarCielo(int cielo){
+		cieloActual=cielo;
 		// Sky 0 means no skybox; sky n uses cielos[n-1].
-		if (piel > 0){
-			RenderSettings.skybox = cielos[piel-1];
+		if (cielo > 0){
+			RenderSettings.skybox = cielos[cielo-1];
 		} else {
 			RenderSettings.skybox = null;
 		}
