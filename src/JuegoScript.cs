@@ -180,8 +180,7 @@ public class JuegoScript : MonoBehaviour {
 			// A touch that lands on a button must not also drop the block, so UI hits are filtered
 			// out.
 			if (Input.GetMouseButtonDown (0) || (Input.touchCount > 0 && Input.GetTouch (0).phase == TouchPhase.Began)) {
-                bool clickOnUI = IsPointerOverUIObject();
-                if (!clickOnUI)
+                if (!IsPointerOverUIObject())
                 {
                     clickPieza();
                 }
@@ -374,75 +373,75 @@ public class JuegoScript : MonoBehaviour {
 			switch(piezas[0]){
 			case 0:
 				Transform cubo0;
-				cubo0 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubo0 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubo0.transform.localScale = new Vector3(undTamX*0.75f, undTamY*0.75f, undTamZ*0.75f);
 					
 				colorCajaEsp=Color.red;
 				swCajaEsp=1;
-				cubo0.SendMessage("cambioTipo", (int)1);
+				cubo0.SendMessage("cambioTipo", 1);
 						
 				listaPiezas.Add(cubo0);
 				break;
 			case 1:
 				Transform cubo1;
-				cubo1 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubo1 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubo1.transform.localScale = new Vector3(undTamX*1, undTamY, undTamZ*1);
 					
 				colorCajaEsp=Color.red;
 				swCajaEsp=1;
-				cubo1.SendMessage("cambioTipo", (int)2);	
+				cubo1.SendMessage("cambioTipo", 2);	
 						
 				listaPiezas.Add(cubo1);
 				break;
 			case 2:
 				Transform cubo2;
-				cubo2 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubo2 = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubo2.transform.localScale = new Vector3(undTamX*1.5f, undTamY*1.5f, undTamZ*1.5f);
 					
 				colorCajaEsp=Color.red;
 				swCajaEsp=1;
-				cubo2.SendMessage("cambioTipo", (int)3);	
+				cubo2.SendMessage("cambioTipo", 3);	
 						
 				listaPiezas.Add(cubo2);
 				break;
 			case 3:
 				Transform cubo;
-				cubo = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubo = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubo.transform.localScale = new Vector3(undTamX*1, undTamY, undTamZ*1);
 				
 				colorCajaEsp=Color.blue;
 				swCajaEsp=1;
-				cubo.SendMessage("cambioTipo", (int)4);
+				cubo.SendMessage("cambioTipo", 4);
 				
 				listaPiezas.Add(cubo);
 				break;
 			case 4:
 				Transform cubop;
-				cubop = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubop = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubop.transform.localScale = new Vector3(undTamX*4, undTamY, undTamZ*4);
 				listaPiezas.Add(cubop);
 				break;
 			case 5:
 				Transform cubog;
-				cubog = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cubog = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cubog.transform.localScale = new Vector3(undTamX*3, undTamY, undTamZ*3);
 				listaPiezas.Add(cubog);
 				break;
 			case 6:
 				Transform cuboy;
-				cuboy = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cuboy = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cuboy.transform.localScale = new Vector3(undTamX*2, undTamY, undTamZ*2);
 				listaPiezas.Add(cuboy);
 				break;
 			case 7:
 				Transform cuboz;
-				cuboz = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cuboz = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cuboz.transform.localScale = new Vector3(undTamX*1, undTamY, undTamZ*1);
 				listaPiezas.Add(cuboz);
 				break;
 			case 8:
 				Transform cuboa;
-				cuboa = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity)as Transform;
+				cuboa = Instantiate(cuboPre, new Vector3(0,alturaSalida+alturaActual,0), Quaternion.identity);
 				cuboa.transform.localScale = new Vector3(undTamX*1, undTamY*2, undTamZ*1);
 				listaPiezas.Add(cuboa);
 				break;

@@ -33,18 +33,12 @@ public class Publicidad: MonoBehaviour
     }
     public bool hayVideo(string tipo)
     {
-        bool hayAuxBol = false;
         for (int i = 3; !Advertisement.IsReady(tipo) && i > 0; i--)
         {
             StartCoroutine(waiter());
         }
         // The answer reflects readiness only at the moment of this check.
-        if (Advertisement.IsReady(tipo))
-        {
-            hayAuxBol = true;
-        }
-
-        return hayAuxBol;
+        return Advertisement.IsReady(tipo);
     }
 
     private IEnumerator waiter()
