@@ -622,8 +622,8 @@ public class JuegoScript : MonoBehaviour {
 			bombSw = 3;
 		}else if (bombActual>=cantBF) {
 			btnBomba.image.sprite = imgBombf;
-			SliBomba.maxValue = 15;
-			SliBomba.value =  15;	
+			SliBomba.maxValue = cantBF;
+			SliBomba.value =  cantBF;	
 			if (bombSw!=4){
 				pBomba.SetActive (true);
 				Invoke ("apagarBomba",1f);
